@@ -39,6 +39,7 @@ namespace Obrorel.Revit
 
             try
             {
+                Content = web;
                 var env = await CoreWebView2Environment.CreateAsync(
                     null, Path.Combine(Config.DataDir(), "webview2"), null);
                 await web.EnsureCoreWebView2Async(env);
